@@ -30,9 +30,9 @@ static void Play<TFinish>(int number, Level<TFinish> level) where TFinish : Mono
         Engine.Step();
     }
     Devices.Set(Level<TFinish>.CameraAxis, 0f);
-    Console.WriteLine($"Camera at {level.Camera.transform.position}, turned {Yaw(level.Camera.transform)} degrees");
+    Console.WriteLine($"Camera at {level.Camera.transform.position}, turned {level.CameraTurn:F1} degrees");
     Devices.Press(Level<TFinish>.DefcamButton);
-    Console.WriteLine($"After Defcam: turned {Yaw(level.Camera.transform)} degrees");
+    Console.WriteLine($"After Defcam: turned {level.CameraTurn:F1} degrees");
     Console.WriteLine($"Enemy chased the ball from {enemyStart} to {level.Enemy.transform.position}");
 
     // The dummies reach the finish and the last one leaves again, then the ball arrives.
@@ -49,11 +49,6 @@ static void Play<TFinish>(int number, Level<TFinish> level) where TFinish : Mono
     }
     Console.WriteLine($"NewRecord shown: {((dynamic)level.Finish).NewRecord.activeSelf}, music playing: {level.Music.isPlaying}, selected: {EventSystem.current.currentSelectedGameObject.name}");
     Console.WriteLine();
-}
-
-static string Yaw(Transform transform)
-{
-    return (2 * Math.Atan2(transform.rotation.y, transform.rotation.w) * 180 / Math.PI).ToString("F1");
 }
 
 /// <summary>A level as its scene holds it, each field set as the scene sets it.</summary>
@@ -119,6 +114,9 @@ public class Level<TFinish> where TFinish : MonoBehaviour, new()
     }
 
     public AudioSource Music => Audio.sounds[0].source;
+
+    /// <summary>The camera's turn about y in degrees.</summary>
+    public double CameraTurn => 2 * Math.Atan2(Camera.transform.rotation.y, Camera.transform.rotation.w) * 180 / Math.PI;
 
     /// <summary>Moves the ball, handing each coin it reaches its trigger.</summary>
     public void Roll(Vector3 position)

@@ -75,20 +75,18 @@ public class GameTests
         // From (0, 5, -10) toward the ball at the origin.
         Assert.Equal(new Vector3(0f, 4.375f, -8.75f), level.Camera.transform.position);
 
-        var camera = level.Camera.transform;
-        double Yaw() => 2 * System.Math.Atan2(camera.rotation.y, camera.rotation.w) * 180 / System.Math.PI;
         foreach (var (stick, turn) in new[] { (0.3f, 0.2), (-0.7f, -0.2) })
         {
             // The stick is read in Update, so the turn shows from the next step on.
             Devices.Set(Level<GameFinish>.CameraAxis, stick);
             Engine.Step();
-            var before = Yaw();
+            var before = level.CameraTurn;
             Engine.Step();
-            Assert.Equal(turn, Yaw() - before, 3);
+            Assert.Equal(turn, level.CameraTurn - before, 3);
         }
         Devices.Press(Level<GameFinish>.DefcamButton);
         Assert.Equal(0f, level.Camera.RotateDirection);
-        Assert.Equal(Quaternion.identity, camera.rotation);
+        Assert.Equal(Quaternion.identity, level.Camera.transform.rotation);
         Devices.Set(Level<GameFinish>.CameraAxis, 0f);
     }
 
