@@ -35,13 +35,7 @@ static void Play<TFinish>(int number, Level<TFinish> level) where TFinish : Mono
     Console.WriteLine($"After Defcam: turned {level.CameraTurn:F1} degrees");
     Console.WriteLine($"Enemy chased the ball from {enemyStart} to {level.Enemy.transform.position}");
 
-    // The dummies reach the finish and the last one leaves again, then the ball arrives.
-    foreach (var dummy in level.Dummies)
-    {
-        level.Touch(dummy, "OnCollisionEnter");
-    }
-    level.Touch(level.Dummies.Last(), "OnCollisionExit");
-    level.Touch(level.BallCollider, "OnCollisionEnter");
+    level.Race(1);
 
     foreach (var field in typeof(TFinish).GetFields().Where(f => f.FieldType == typeof(TextMeshProUGUI)))
     {
@@ -126,6 +120,20 @@ public class Level<TFinish> where TFinish : MonoBehaviour, new()
         {
             coin.SendMessage("OnTriggerEnter", BallCollider);
         }
+    }
+
+    /// <summary>The dummies reach the finish and the first few leave again, then the ball arrives.</summary>
+    public void Race(int leaving)
+    {
+        foreach (var dummy in Dummies)
+        {
+            Touch(dummy, "OnCollisionEnter");
+        }
+        foreach (var dummy in Dummies.Take(leaving))
+        {
+            Touch(dummy, "OnCollisionExit");
+        }
+        Touch(BallCollider, "OnCollisionEnter");
     }
 
     public void Touch(Collider other, string message) => Finish.gameObject.SendMessage(message, new Collision(other));

@@ -15,9 +15,9 @@ public class GameTests
         PlayerPrefs.DeleteAll();
     }
 
-    /// <summary>Starts the level with a 0.1 s frame, rolls the ball through every coin, lets the
-    /// dummies onto the finish, then the ball.</summary>
-    private static Level<T> Finish<T>(float timeLimit, int coins, int dummies) where T : MonoBehaviour, new()
+    /// <summary>Starts the level with a 0.1 s frame, rolls the ball through every coin, then races
+    /// the dummies, some leaving, and the ball to the finish.</summary>
+    private static Level<T> Finish<T>(float timeLimit, int coins, int dummies, int leaving = 0) where T : MonoBehaviour, new()
     {
         var level = new Level<T>(timeLimit, coins, dummies);
         Engine.Step(0.1f);
@@ -25,11 +25,7 @@ public class GameTests
         {
             level.Roll(coin.transform.position);
         }
-        foreach (var dummy in level.Dummies)
-        {
-            level.Touch(dummy, "OnCollisionEnter");
-        }
-        level.Touch(level.BallCollider, "OnCollisionEnter");
+        level.Race(leaving);
         return level;
     }
 
@@ -173,14 +169,7 @@ public class GameTests
     private static void PlacesAndAfterFinish<T>() where T : MonoBehaviour, new()
     {
         // Three dummies arrive and one leaves before the ball: it comes third.
-        var level = new Level<T>(60f, 0, 3);
-        Engine.Step(0.1f);
-        foreach (var dummy in level.Dummies)
-        {
-            level.Touch(dummy, "OnCollisionEnter");
-        }
-        level.Touch(level.Dummies[0], "OnCollisionExit");
-        level.Touch(level.BallCollider, "OnCollisionEnter");
+        var level = Finish<T>(60f, 0, 3, 1);
         dynamic finish = level.Finish;
         Assert.Equal("3", (string)finish.WinnerCounts.text);
 
