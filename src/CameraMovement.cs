@@ -45,13 +45,14 @@ public class CameraMovement : MonoBehaviour
     private void DefCam_performed(InputAction.CallbackContext obj)
     {
         RotateDirection = 0f;
-        this.transform.rotation = new Quaternion(0f,0f,0f,0f);
+        this.transform.rotation = Quaternion.identity;
     }
 
     private void OnDisable()
     {
         myCam.Disable();
         defCam.Disable();
+        defCam.performed -= DefCam_performed;
     }
 
     private void Update()

@@ -120,15 +120,9 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        private Quaternion kept = Quaternion.identity;
         public Vector3 position;
-
-        /// <summary>Kept normalised; a zero quaternion leaves the identity.</summary>
-        public Quaternion rotation
-        {
-            get => kept;
-            set => kept = ((N.Quaternion)value).LengthSquared() == 0f ? Quaternion.identity : N.Quaternion.Normalize(value);
-        }
+        /// <summary>Kept as given, so an invalid (zero) quaternion stays invalid.</summary>
+        public Quaternion rotation = Quaternion.identity;
 
         /// <summary>Turns by Euler angles in degrees about the object's own axes.</summary>
         public void Rotate(float x, float y, float z)
