@@ -1,13 +1,11 @@
 using UnityEngine;
 
-#nullable enable
-
 public class CoinRotate : MonoBehaviour
 {
     public float zRotateSpeed = 40f;
 
-    public AudioManager? audioManager;
-    public GameObject? GoldParticle;
+    public AudioManager audioManager;
+    public GameObject GoldParticle;
 
     void Start()
     {
@@ -38,9 +36,9 @@ public class CoinRotate : MonoBehaviour
                 PlayerMovement.CoinsCollected += 30;
             }
             // Needs an AudioManager in the scene and GoldParticle assigned, or this throws.
-            audioManager!.Play("CoinHit");
+            audioManager.Play("CoinHit");
 
-            Instantiate(this.GoldParticle!, transform.position, Quaternion.identity);
+            Instantiate(GoldParticle, transform.position, Quaternion.identity);
 
             Destroy(gameObject);
         }
