@@ -68,11 +68,11 @@ public class GameFinish2 : MonoBehaviour
 
                 WinnerCounts.text = WinnerCount.ToString();
 
-                int PlayerWeightBonus;
-                int TimeCoinBonus;
-                int TotalScore;
-                int TotalTimeBonus;
-                int PlayerCoins;
+                int GoldBonus;
+                int TimeBonus;
+                int PlayerValue;
+                int TotalTime;
+                int TotalCoin;
                 int PreviousHighScore = PlayerPrefs.GetInt("HighScore2", 0);
 
                 PreviousRecord.text = PreviousHighScore.ToString();
@@ -88,44 +88,44 @@ public class GameFinish2 : MonoBehaviour
 
                 // Integer division, floored to 1. For example, 600 coins gives 2 and 2 × 600 =
                 // 1200 coins.
-                PlayerWeightBonus = ScoreCollected / 250;
+                GoldBonus = ScoreCollected / 250;
 
-                if(PlayerWeightBonus <= 0)
+                if(GoldBonus <= 0)
                 {
-                    PlayerWeightBonus = 1;
+                    GoldBonus = 1;
                 }
 
-                PlayerCoins = ScoreCollected * PlayerWeightBonus;
+                TotalCoin = ScoreCollected * GoldBonus;
 
-                GoldBonusText.text = PlayerWeightBonus.ToString();
-                TotalCoinText.text = PlayerCoins.ToString();
+                GoldBonusText.text = GoldBonus.ToString();
+                TotalCoinText.text = TotalCoin.ToString();
 
                 // Same rule on the multiplied coins. For example, 1200 / 500 = 2, so 30 seconds
                 // left gives 60.
-                TimeCoinBonus = PlayerCoins / 500;
+                TimeBonus = TotalCoin / 500;
 
-                if(TimeCoinBonus <= 0)
+                if(TimeBonus <= 0)
                 {
-                    TimeCoinBonus = 1;
+                    TimeBonus = 1;
                 }
 
-                TotalTimeBonus = TimeRemaining * TimeCoinBonus;
+                TotalTime = TimeRemaining * TimeBonus;
               
 
-                TimeBonusText.text = TimeCoinBonus.ToString();
-                TotalTimeText.text = TotalTimeBonus.ToString();
+                TimeBonusText.text = TimeBonus.ToString();
+                TotalTimeText.text = TotalTime.ToString();
 
-                TotalScore = PlayerCoins + TotalTimeBonus;
+                PlayerValue = TotalCoin + TotalTime;
 
-                PlayerBouns.text = TotalScore.ToString();
-                PlayerValue.text = TotalScore.ToString();
+                PlayerBouns.text = PlayerValue.ToString();
+                this.PlayerValue.text = PlayerValue.ToString();
              
 
                 // With a score of 1260 and a count of 2, the total is 2520.
-                var TotalBonus = TotalScore * WinnerCount;
+                var UserScore = PlayerValue * WinnerCount;
 
-                TotalScoreText.text = TotalBonus.ToString();
-                TotalMoneyText.text = TotalBonus.ToString();
+                TotalScoreText.text = UserScore.ToString();
+                TotalMoneyText.text = UserScore.ToString();
             
 
                 PauseButton.SetActive(false);
@@ -134,14 +134,14 @@ public class GameFinish2 : MonoBehaviour
                 EventSystem.current.SetSelectedGameObject(MainMenuButon);
 
                 // The comparison is strict, so equalling the stored score does not save it.
-                if (TotalBonus > PreviousHighScore)
+                if (UserScore > PreviousHighScore)
                 {
                     CongratsText.text = "Congratulations !!! You have a new record.";
                     NewRecord.SetActive(true);
                     PlayerMovement.PauseBGMusic();
                     GameTimer.GameIsRunning = false;
                     audioManager.Play("GameFinished"); 
-                    PlayerPrefs.SetInt("HighScore2", TotalBonus);
+                    PlayerPrefs.SetInt("HighScore2", UserScore);
                     return;
                 }
 
