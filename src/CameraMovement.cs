@@ -57,14 +57,14 @@ public class CameraMovement : MonoBehaviour
 
     private void Update()
     {
-        var ReadFloat = myCam.ReadValue<float>();
+        var TurnInput = myCam.ReadValue<float>();
 
         // Only the sign counts, so partial stick travel turns at full speed.
-        if (ReadFloat > 0)
+        if (TurnInput > 0)
         {
             RotateDirection = 1f;
         }
-        else if (ReadFloat < 0)
+        else if (TurnInput < 0)
         {
             RotateDirection = -1f;
         }
