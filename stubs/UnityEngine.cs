@@ -128,7 +128,7 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z)
         {
             const float radians = MathF.PI / 180f;
-            rotation = (N.Quaternion)rotation * N.Quaternion.CreateFromYawPitchRoll(y * radians, x * radians, z * radians);
+            rotation = rotation * N.Quaternion.CreateFromYawPitchRoll(y * radians, x * radians, z * radians);
         }
 
         /// <summary>Points the forward axis (+z) at the target, keeping the y axis up.</summary>
@@ -252,18 +252,11 @@ namespace UnityEngine
     }
 }
 
+// The scripts name these namespaces and use none of them.
 namespace UnityEngine.Audio
 {
-    /// <summary>Placeholder: the scripts name this namespace and use none of it.</summary>
-    public class AudioMixer : Object
-    {
-    }
 }
 
 namespace UnityEngine.UI
 {
-    /// <summary>Placeholder: the scripts name this namespace and use none of it.</summary>
-    public class Image : Component
-    {
-    }
 }
